@@ -82,7 +82,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                     sheetView.FrozenRowCount = frozenRows;
                 }
                 int frozenColumns = 0;
-                if (sheetProperty.TryGetValue<int>("frozenColumnCount", 0, out frozenColumns))
+                if (sheetProperty.TryGetValue<int>("frozenColCount", 0, out frozenColumns))
                 {
                     sheetView.FrozenColumnCount = frozenColumns;
                 }
@@ -516,7 +516,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
             if (strFormatter.IndexOf('.') != -1)
             {
                 var logogram = strFormatter.Substring(strFormatter.IndexOf('.'), dotPostion + 1);
-                str1 = Regex.Replace(strFormatter, logogram, "", RegexOptions.Compiled);
+                str1 = Regex.Replace(strFormatter, Regex.Escape(logogram), "", RegexOptions.Compiled);
             }
 
             for (int i = 0; i < Formats.NumberFormats.Count; i++)
@@ -604,7 +604,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
             if (strFormatter.IndexOf('.') != -1)
             {
                 var logogram = strFormatter.Substring(strFormatter.IndexOf('.'), dotPostion + 1);
-                str2 = Regex.Replace(strFormatter, logogram, ".00", RegexOptions.Compiled);
+                str2 = Regex.Replace(strFormatter, Regex.Escape(logogram), ".00", RegexOptions.Compiled);
             }
 
             if (Formats.AccountingFormats.Contains(str2))
