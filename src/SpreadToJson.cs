@@ -805,8 +805,8 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
 
         /// <summary>
         /// A solid 1-width line maps to 1. A solid line of width 2 or more with no compound array
-        /// maps to 5. A solid 3-width line with a 3-entry compound array maps to 6. Everything else
-        /// maps to 0.
+        /// maps to 5. A solid 3-width line with a 4-entry compound array (two lines, as JsonToSpread
+        /// builds style 6) maps to 6. Everything else maps to 0.
         /// </summary>
         private int ConvertToBorderStyle(ComplexBorderSide borderSide)
         {
@@ -819,7 +819,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
             {
                 result = 5;
             }
-            else if (borderSide.DashStyle == DashStyle.Solid && borderSide.Width == 3 && borderSide.CompoundArray.Length == 3)
+            else if (borderSide.DashStyle == DashStyle.Solid && borderSide.Width == 3 && borderSide.CompoundArray.Length == 4)
             {
                 result = 6;
             }
