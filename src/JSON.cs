@@ -55,7 +55,7 @@ namespace Kingdee.BOS.JSON
 
         public override string ToString()
         {
-            return JsonConvert.SerializeObject(this);
+            return KDObjectConverter.SerializeObject(this);
         }
     }
 
@@ -71,7 +71,7 @@ namespace Kingdee.BOS.JSON
 
         public override string ToString()
         {
-            return JsonConvert.SerializeObject(this);
+            return KDObjectConverter.SerializeObject(this);
         }
     }
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
-using System.Text;
 using FarPoint.Win;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
@@ -47,7 +46,7 @@ namespace KDSSpreadEntity.Tests
                 Assert.Equal(7m, spread.Sheets[1].Cells[0, 0].Value);
             }
 
-            JArray styleSet = JArray.Parse(Encoding.UTF8.GetString(new KDZipLib().UnZip(report.FRptStyle)));
+            JArray styleSet = Layouts.StyleSet(report);
             Assert.Equal(new[] { "Txt", "Amt" }, styleSet[0].Select(pair => (string)pair[0]));
             Assert.Contains("<Style>", (string)styleSet[0][1][1]);
             Assert.Equal(Layouts.Json("[{ 'StartRow': 1, 'StartColumn': 0, 'EndRow': 2, 'EndColumn': 1 }]"), Layouts.Json(styleSet[1]["Amt"]["0"]));
@@ -140,8 +139,7 @@ namespace KDSSpreadEntity.Tests
         {
             JObject layout = JObject.Parse(Layouts.Sheets("[{ 'name': 'F' }]", "S", "{ 'data': { 'dataTable': { '0': { '0': { 'value': 'a', 'style': 'F' } } } } }").Replace('\'', '"'));
             layout["namedStyles"][0]["formatter"] = formatter;
-            EKDReport report = new EKDReport();
-            JsonToSpread.Json2Spread(report, JSONObject.Parse(layout.ToString()), null);
+            EKDReport report = Layouts.Save(layout.ToString());
 
             NamedStyleCollection namedStyles;
             Dictionary<string, bool> locked;

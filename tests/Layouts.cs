@@ -1,7 +1,9 @@
+using System.Text;
 using FarPoint.Win.Spread;
 using Kingdee.BOS.JSON;
 using Kingdee.BOS.KDSReportEntity.Entity;
 using Kingdee.BOS.KDSSpreadEntity.Util;
+using Kingdee.BOS.WinForm.KDS20Lib;
 using Newtonsoft.Json.Linq;
 
 namespace KDSSpreadEntity.Tests
@@ -69,6 +71,14 @@ namespace KDSSpreadEntity.Tests
         {
             JToken token = json as JToken ?? JToken.Parse(((string)json).Replace('\'', '"'));
             return token.ToString(Newtonsoft.Json.Formatting.None);
+        }
+
+        /// <summary>
+        /// The style set in FRptStyle: [ [[name, styleXml], ...], {styleName: {sheetIndex: [selection, ...]}} ].
+        /// </summary>
+        internal static JArray StyleSet(EKDReport report)
+        {
+            return JArray.Parse(Encoding.UTF8.GetString(new KDZipLib().UnZip(report.FRptStyle)));
         }
 
         internal static JObject Open(EKDReport report)

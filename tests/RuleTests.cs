@@ -2,14 +2,12 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
-using System.Text;
 using FarPoint.Win;
 using FarPoint.Win.Spread;
 using FarPoint.Win.Spread.CellType;
 using Kingdee.BOS.JSON;
 using Kingdee.BOS.KDSReportEntity.Entity;
 using Kingdee.BOS.KDSSpreadEntity.Util;
-using Kingdee.BOS.WinForm.KDS20Lib;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -39,7 +37,7 @@ namespace KDSSpreadEntity.Tests
                 "A", "{ 'data': { 'dataTable': { '0': { '0': { 'style': 'K' }, '1': { 'style': 'K' } }, '1': { '0': { 'style': 'K' } } } } }",
                 "B", "{ 'data': { 'dataTable': { '2': { '3': { 'style': 'K' } } } } }"));
 
-            JArray styleSet = JArray.Parse(Encoding.UTF8.GetString(new KDZipLib().UnZip(report.FRptStyle)));
+            JArray styleSet = Layouts.StyleSet(report);
             Assert.Equal(Layouts.Json(@"{ '0': [ { 'StartRow': 0, 'StartColumn': 0, 'EndRow': 1, 'EndColumn': 0 }, { 'StartRow': 0, 'StartColumn': 1, 'EndRow': 0, 'EndColumn': 1 } ],
                 '1': [ { 'StartRow': 2, 'StartColumn': 3, 'EndRow': 2, 'EndColumn': 3 } ] }"), Layouts.Json(styleSet[1]["K"]));
             Assert.Equal(Layouts.Json("{ '0': { '0': { 'style': 'K' }, '1': { 'style': 'K' } }, '1': { '0': { 'style': 'K' } } }"),
@@ -104,8 +102,7 @@ namespace KDSSpreadEntity.Tests
                 "{ 'data': { 'dataTable': { '0': { '0': { 'value': 'x' } }, '3': { '3': { 'value': 'y' } } } }, 'columns': [ { 'size': 60 }, { 'size': 64 }, { 'size': 59 }, { 'size': 65 } ] }").Replace('\'', '"'));
             layout["sheets"]["S"]["rows"] = "[{\"size\":18},{\"size\":22},{\"size\":17},{\"size\":23}]";
             layout["sheets"]["S"]["spans"] = "[{\"row\":0,\"rowCount\":2,\"col\":0,\"colCount\":2}]";
-            EKDReport report = new EKDReport();
-            JsonToSpread.Json2Spread(report, JSONObject.Parse(layout.ToString()), null);
+            EKDReport report = Layouts.Save(layout.ToString());
 
             JToken sheet = Layouts.Open(report)["sheets"]["S"];
 
