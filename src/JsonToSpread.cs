@@ -36,7 +36,10 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
 
             JSONObject sheets = jsonData["sheets"] as JSONObject;
 
-            JSONArray reportNamedStyles = jsonData["namedStyles"] as JSONArray;
+            // "namedStyles" is optional, as in SetNamedStyles; without it no style is a text style.
+            object objNamedStyles = null;
+            jsonData.TryGetValue("namedStyles", out objNamedStyles);
+            JSONArray reportNamedStyles = objNamedStyles as JSONArray ?? new JSONArray();
 
             // 定义FP
             FpSpread spread = new FpSpread();
@@ -47,12 +50,9 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
             spread.SuspendLayout(); //html格式从json还原spread,强制suspend layout,避免后续resume layout导致的错误,如字段显示框错乱
             // 获取激活Sheet
             int activeSheetIndex = 0;
-            // The active sheet index is set before any sheet is added, so it is taken from the
-            // data as it stands rather than checked against the sheet count.
-            if (jsonData.TryGetValue<int>("activeSheetIndex", 0, out activeSheetIndex))
-            {
-                spread.ActiveSheetIndex = activeSheetIndex;
-            }
+            // The active sheet index is read here and set once every sheet has been added, since
+            // the spread takes only the index of a sheet it holds.
+            jsonData.TryGetValue<int>("activeSheetIndex", 0, out activeSheetIndex);
 
             // Formulas that contain '!' are gathered here, keyed by sheet name, row and column.
             // They are applied only after every sheet has been added, because the sheet they point
@@ -113,6 +113,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                 }
                 spread.Sheets.Add(sheetView);
             }
+            spread.ActiveSheetIndex = activeSheetIndex;
 
 
 
@@ -878,12 +879,12 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                                 jsCell.TryGetValue("value", out objlinkValue);
                                 if (!objlinkValue.IsNullOrEmptyOrWhiteSpace())
                                 {
-                                    // The value is expected as sheet!fields, with at least one
-                                    // '!'. For example, "Sheet2!A" gives sheet "Sheet2" and fields
-                                    // "A".
+                                    // The value is expected as sheet!fields. For example,
+                                    // "Sheet2!A" gives sheet "Sheet2" and fields "A"; a value with
+                                    // no '!' gives the sheet alone and empty fields.
                                     var valArr = objlinkValue.ToString().Split('!');
                                     string sheetName = valArr[0];
-                                    string trigFields = valArr[1];
+                                    string trigFields = valArr.Length > 1 ? valArr[1] : string.Empty;
                                     var tagValue = String.Format("HyperLink:[{0}]|[{1}]|[{2}][False]", objlinkValue, sheetName, trigFields);
                                     sheetView.SetTag(rowIndex, colIndex, tagValue);
                                 }

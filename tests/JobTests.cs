@@ -51,6 +51,13 @@ namespace KDSSpreadEntity.Tests
             Assert.Contains("<Style>", (string)styleSet[0][1][1]);
             Assert.Equal(Layouts.Json("[{ 'StartRow': 1, 'StartColumn': 0, 'EndRow': 2, 'EndColumn': 1 }]"), Layouts.Json(styleSet[1]["Amt"]["0"]));
             Assert.Equal(2, styleSet[1]["Txt"].Count());
+
+            // No named styles array, and a hyperlink whose value holds no '!'.
+            string plain = Layouts.Sheets("[]", "S", "{ 'data': { 'dataTable': { '0': { '0': { 'value': 'Sum', 'hyperlink': {} } } } } }");
+            using (FpSpread spread = Layouts.Save(plain.Replace("'namedStyles': [], ", "")).TurnToSpread())
+            {
+                Assert.Equal("HyperLink:[Sum]|[Sum]|[][False]", spread.Sheets[0].Cells[0, 0].Tag);
+            }
         }
 
         [Fact]

@@ -124,7 +124,6 @@ namespace FarPoint.Win.Spread.Model
             // XmlTextReader leaves line breaks in text as they were written.
             document.Load(new XmlTextReader(stream));
             XmlElement root = document.DocumentElement;
-            spread.ActiveSheetIndex = ReadNumber(root, "ActiveSheetIndex");
             foreach (XmlElement sheetElement in root.GetElementsByTagName("Sheet"))
             {
                 SheetView sheet = new SheetView(sheetElement.GetAttribute("Name"));
@@ -151,6 +150,7 @@ namespace FarPoint.Win.Spread.Model
                 }
                 spread.Sheets.Add(sheet);
             }
+            spread.ActiveSheetIndex = ReadNumber(root, "ActiveSheetIndex");
             foreach (XmlElement element in root.ChildNodes.OfType<XmlElement>().Where(e => e.Name == "NamedStyle"))
             {
                 StyleInfo style = new StyleInfo();

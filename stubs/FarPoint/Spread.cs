@@ -18,10 +18,22 @@ namespace FarPoint.Win.Spread
 
         public NamedStyleCollection NamedStyles { get; } = new NamedStyleCollection();
 
+        private int activeSheetIndex;
+
         /// <summary>
-        /// Kept as set, even before any sheet exists.
+        /// Takes only the index of a sheet the spread holds; any other index is ignored.
         /// </summary>
-        public int ActiveSheetIndex { get; set; }
+        public int ActiveSheetIndex
+        {
+            get { return activeSheetIndex; }
+            set
+            {
+                if (value >= 0 && value < Sheets.Count)
+                {
+                    activeSheetIndex = value;
+                }
+            }
+        }
     }
 
     public class SheetViewCollection : Collection<SheetView>
