@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Text.RegularExpressions;
 
 namespace Kingdee.BOS.KDSSpreadEntity.Util
 {
@@ -390,16 +391,16 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                 System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
                 if (styleInfo.Font.Italic)
                 {
-                    stringBuilder.AppendFormat("italic ");
+                    stringBuilder.Append("italic ");
                 }
                 if (styleInfo.Font.Bold)
                 {
-                    stringBuilder.AppendFormat("bold ");
+                    stringBuilder.Append("bold ");
                 }
                 // Produces a shorthand such as "italic bold 10pt Arial". The size is always
                 // appended, so the length check below always passes.
                 stringBuilder.AppendFormat("{0}pt ", styleInfo.Font.Size);
-                stringBuilder.AppendFormat(styleInfo.Font.Name);
+                stringBuilder.Append(styleInfo.Font.Name);
                 if (stringBuilder.Length > 0)
                 {
                     jSONObject.Add("font", stringBuilder.ToString());
@@ -514,7 +515,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                     {
                         // PadRight on "0" gives exactly DecimalPlaces zeros. For example, 2 gives
                         // "0.00%", or "#,##0.00%" when a separator is set.
-                        result = string.Format("0." + "0".PadRight(percentCellType.DecimalPlaces, '0') + "%");
+                        result = "0." + "0".PadRight(percentCellType.DecimalPlaces, '0') + "%";
                     }
                     else
                     {
@@ -523,11 +524,11 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                 }
                 else if (percentCellType.DecimalPlaces > 0)
                 {
-                    result = string.Format("#,##0." + "0".PadRight(percentCellType.DecimalPlaces, '0') + "%");
+                    result = "#,##0." + "0".PadRight(percentCellType.DecimalPlaces, '0') + "%";
                 }
                 else
                 {
-                    result = string.Format("#,##0%");
+                    result = "#,##0%";
                 }
             }
             else if (styleInfo.CellType is KDAccountCellType accountCellType)
@@ -555,121 +556,118 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
         /// </summary>
         private string GetCurrencyFormat(CurrencyCellType currencyCellType)
         {
-            string text = "#,##0";
+            string format = "#,##0";
             if (currencyCellType.NegativeRed)
             {
                 if (currencyCellType.NegativeFormat == CurrencyNegativeFormat.ParenthesesSymbolBefore)
                 {
-                    text = "#,##0;[Red]#,##0";
+                    format = "#,##0;[Red]#,##0";
                 }
                 else
                 {
-                    text = "#,##0;[Red]-#,##0";
+                    format = "#,##0;[Red]-#,##0";
                 }
             }
             string currencySymbol = currencyCellType.CurrencySymbol;
             if (currencyCellType.DecimalPlaces > 0)
             {
-                string text2 = "";
+                string zeros = "";
                 for (int i = 0; i < currencyCellType.DecimalPlaces; i++)
                 {
-                    text2 += '0';
+                    zeros += '0';
                 }
                 // Every "#0" gets the decimals. For example, 2 places turns "#,##0;[Red]-#,##0"
                 // into "#,##0.00;[Red]-#,##0.00".
-                text = System.Text.RegularExpressions.Regex.Replace(text, "#0", "#0." + text2, System.Text.RegularExpressions.RegexOptions.Compiled);
+                format = Regex.Replace(format, "#0", "#0." + zeros, RegexOptions.Compiled);
             }
-            string[] array = text.Split(';');
+            string[] sections = format.Split(';');
             string cultureName = GetCultureName(currencyCellType.CurrencySymbol);
             string currencyId = CultureNameToId(cultureName);
             // With no symbol, the format is returned without any currency marker.
             if (string.IsNullOrWhiteSpace(currencySymbol))
             {
-                return text;
+                return format;
             }
             if (currencySymbol == "$")
             {
-                text = "";
-                string text3 = "$";
-                for (int j = 0; j < array.Length; j++)
+                format = "";
+                for (int j = 0; j < sections.Length; j++)
                 {
-                    string text4 = array[j];
+                    string section = sections[j];
                     // Where "[Red]" is present, the symbol goes right after it, so the colour tag
                     // stays at the front of the section.
-                    int num = text4.IndexOf("[Red]");
-                    int num2 = "[Red]".Length;
-                    if (num != -1)
+                    int redIndex = section.IndexOf("[Red]");
+                    int redLength = "[Red]".Length;
+                    if (redIndex != -1)
                     {
-                        string text5 = text4.Substring(0, num + num2) + text3 + text4.Substring(num + num2);
-                        text = text + text5 + ';';
+                        format = format + section.Substring(0, redIndex + redLength) + "$" + section.Substring(redIndex + redLength) + ';';
                     }
                     else
                     {
-                        text = text + text3 + text4 + ';';
+                        format = format + "$" + section + ';';
                     }
                 }
             }
             else
             {
-                text = "";
-                for (int k = 0; k < array.Length; k++)
+                format = "";
+                for (int k = 0; k < sections.Length; k++)
                 {
-                    string text6 = array[k];
-                    int num3 = text6.IndexOf("[Red]");
-                    int num4 = "[Red]".Length;
-                    if (num3 != -1)
+                    string section = sections[k];
+                    int redIndex = section.IndexOf("[Red]");
+                    int redLength = "[Red]".Length;
+                    if (redIndex != -1)
                     {
                         // A non-dollar symbol is written as a locale tag, for example
                         // "[$€-804]#,##0".
-                        string text7 = text6.Substring(0, num3 + num4) + "[$" + currencySymbol + '-' + currencyId + ']' + text6.Substring(num3 + num4);
-                        text = text + text7 + ';';
+                        format = format + section.Substring(0, redIndex + redLength) + "[$" + currencySymbol + '-' + currencyId + ']' + section.Substring(redIndex + redLength) + ';';
                     }
                     else
                     {
-                        text = text + "[$" + currencySymbol + '-' + currencyId + ']' + text6 + ';';
+                        format = format + "[$" + currencySymbol + '-' + currencyId + ']' + section + ';';
                     }
                 }
             }
             // Each section was built with a trailing ';'. Only the final one is stripped, which
             // leaves the separators between sections.
-            if (text != "" && text[text.Length - 1] == ';')
+            if (format != "" && format[format.Length - 1] == ';')
             {
-                text = text.Substring(0, text.Length - 1);
+                format = format.Substring(0, format.Length - 1);
             }
-            return text;
+            return format;
         }
 
         private string GetNumberFormatter(NumberCellType numberCellType)
         {
-            string text = "0";
+            string format = "0";
             // Separators are used only when a separator character is set and ShowSeparator is on.
             if (string.IsNullOrWhiteSpace(numberCellType.Separator) || !numberCellType.ShowSeparator)
             {
                 if (numberCellType.NegativeRed)
                 {
-                    text = "0;[Red]0";
+                    format = "0;[Red]0";
                 }
             }
             else if (numberCellType.NegativeRed)
             {
-                text = "#,##0;[Red]#,##0";
+                format = "#,##0;[Red]#,##0";
             }
             else
             {
-                text = "#,##0";
+                format = "#,##0";
             }
             if (numberCellType.DecimalPlaces > 0)
             {
-                string text2 = "";
+                string zeros = "";
                 for (int i = 0; i < numberCellType.DecimalPlaces; i++)
                 {
-                    text2 += '0';
+                    zeros += '0';
                 }
                 // Every "0" gets the decimals. For example, 2 places turns "0;[Red]0" into
                 // "0.00;[Red]0.00" and "#,##0" into "#,##0.00".
-                text = System.Text.RegularExpressions.Regex.Replace(text, "0", "0." + text2, System.Text.RegularExpressions.RegexOptions.Compiled);
+                format = Regex.Replace(format, "0", "0." + zeros, RegexOptions.Compiled);
             }
-            return text;
+            return format;
         }
 
         /// <summary>
@@ -679,39 +677,39 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
         /// </summary>
         private string GetAccountingFormat(KDAccountCellType accountCellType)
         {
-            string text = "_(* #,##0_);_(* (#,##0);_(* \"-\"_);_(@_)";
+            string format = "_(* #,##0_);_(* (#,##0);_(* \"-\"_);_(@_)";
             string cultureName = GetCultureName(accountCellType.CurrencySymbol);
             string currencyId = CultureNameToId(cultureName);
             if (accountCellType.DecimalPlaces > 0)
             {
-                string text2 = "";
+                string zeros = "";
                 for (int i = 0; i < accountCellType.DecimalPlaces; i++)
                 {
-                    text2 += '0';
+                    zeros += '0';
                 }
                 // For example, 2 places gives "_(* #,##0.00_)" as the positive section. The zero
                 // and text sections have no "#0", so they stay unchanged.
-                text = System.Text.RegularExpressions.Regex.Replace(text, "#0", "#0." + text2);
+                format = Regex.Replace(format, "#0", "#0." + zeros);
             }
             // The template always has four sections, so indexes 0 to 3 are always present.
-            string[] array = text.Split(';');
-            string currencySymbol;
-            if ((currencySymbol = accountCellType.CurrencySymbol) == "$")
+            string[] sections = format.Split(';');
+            string currencySymbol = accountCellType.CurrencySymbol;
+            if (currencySymbol == "$")
             {
                 // The dollar sign is written as a literal with a leading space. Padding codes are
                 // replaced with plain spaces, and the negative section's parentheses become a
                 // leading minus.
                 currencySymbol = " $";
-                string text3 = System.Text.RegularExpressions.Regex.Replace(array[0], "_\\(\\*", currencySymbol + "*");
-                text3 = System.Text.RegularExpressions.Regex.Replace(text3, "_\\)", " ");
-                string text4 = System.Text.RegularExpressions.Regex.Replace(array[1], "_\\(\\*", currencySymbol + "*");
-                text4 = System.Text.RegularExpressions.Regex.Replace(text4, "\\(", "-");
-                text4 = System.Text.RegularExpressions.Regex.Replace(text4, "\\)", " ");
-                string text5 = System.Text.RegularExpressions.Regex.Replace(array[2], "_\\(\\*", currencySymbol + "*");
-                text5 = System.Text.RegularExpressions.Regex.Replace(text5, "_\\)", " ");
-                string text6 = System.Text.RegularExpressions.Regex.Replace(array[3], "_\\(", " ");
-                text6 = System.Text.RegularExpressions.Regex.Replace(text6, "_\\)", " ");
-                text = text3 + ";" + text4 + ";" + text5 + ";" + text6;
+                string positive = Regex.Replace(sections[0], "_\\(\\*", currencySymbol + "*");
+                positive = Regex.Replace(positive, "_\\)", " ");
+                string negative = Regex.Replace(sections[1], "_\\(\\*", currencySymbol + "*");
+                negative = Regex.Replace(negative, "\\(", "-");
+                negative = Regex.Replace(negative, "\\)", " ");
+                string zero = Regex.Replace(sections[2], "_\\(\\*", currencySymbol + "*");
+                zero = Regex.Replace(zero, "_\\)", " ");
+                string textSection = Regex.Replace(sections[3], "_\\(", " ");
+                textSection = Regex.Replace(textSection, "_\\)", " ");
+                format = positive + ";" + negative + ";" + zero + ";" + textSection;
             }
             else
             {
@@ -723,18 +721,18 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                 }
                 // Other symbols are written as "[$symbol-id]" after the padding, followed by the
                 // fill marker "*".
-                string text7 = System.Text.RegularExpressions.Regex.Replace(array[0], "_\\(\\*", "_ [$" + currencySymbol + "-" + currencyId + "]*");
-                text7 = System.Text.RegularExpressions.Regex.Replace(text7, "_\\)", "_ ");
-                string text8 = System.Text.RegularExpressions.Regex.Replace(array[1], "_\\(\\*", "_ [$" + currencySymbol + "-" + currencyId + "]*");
-                text8 = System.Text.RegularExpressions.Regex.Replace(text8, "\\(", "-");
-                text8 = System.Text.RegularExpressions.Regex.Replace(text8, "\\)", "_ ");
-                string text9 = System.Text.RegularExpressions.Regex.Replace(array[2], "_\\(\\*", "_ [$" + currencySymbol + "-" + currencyId + "]*");
-                text9 = System.Text.RegularExpressions.Regex.Replace(text9, "_\\)", "_ ");
-                string text10 = System.Text.RegularExpressions.Regex.Replace(array[3], "_\\(", "_ ");
-                text10 = System.Text.RegularExpressions.Regex.Replace(text10, "_\\)", "_ ");
-                text = text7 + ";" + text8 + ";" + text9 + ";" + text10;
+                string positive = Regex.Replace(sections[0], "_\\(\\*", "_ [$" + currencySymbol + "-" + currencyId + "]*");
+                positive = Regex.Replace(positive, "_\\)", "_ ");
+                string negative = Regex.Replace(sections[1], "_\\(\\*", "_ [$" + currencySymbol + "-" + currencyId + "]*");
+                negative = Regex.Replace(negative, "\\(", "-");
+                negative = Regex.Replace(negative, "\\)", "_ ");
+                string zero = Regex.Replace(sections[2], "_\\(\\*", "_ [$" + currencySymbol + "-" + currencyId + "]*");
+                zero = Regex.Replace(zero, "_\\)", "_ ");
+                string textSection = Regex.Replace(sections[3], "_\\(", "_ ");
+                textSection = Regex.Replace(textSection, "_\\)", "_ ");
+                format = positive + ";" + negative + ";" + zero + ";" + textSection;
             }
-            return text;
+            return format;
         }
 
         /// <summary>
