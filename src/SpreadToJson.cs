@@ -112,18 +112,18 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
             // The reported size is trimmed to the used area plus a margin: 50 spare rows and 10
             // spare columns. For example, 30 used rows in a 500-row sheet gives a rowCount of 80.
             // A sheet already smaller than that keeps its own count.
-            int val = sheet.RowCount;
-            if (sheet.NonEmptyRowCount + 50 < val)
+            int rowCount = sheet.RowCount;
+            if (sheet.NonEmptyRowCount + 50 < rowCount)
             {
-                val = sheet.NonEmptyRowCount + 50;
+                rowCount = sheet.NonEmptyRowCount + 50;
             }
-            int val2 = sheet.ColumnCount;
-            if (sheet.NonEmptyColumnCount + 10 < val2)
+            int columnCount = sheet.ColumnCount;
+            if (sheet.NonEmptyColumnCount + 10 < columnCount)
             {
-                val2 = sheet.NonEmptyColumnCount + 10;
+                columnCount = sheet.NonEmptyColumnCount + 10;
             }
-            jSONObject.Add("rowCount", val);
-            jSONObject.Add("columnCount", val2);
+            jSONObject.Add("rowCount", rowCount);
+            jSONObject.Add("columnCount", columnCount);
             jSONObject.Add("activeRow", sheet.ActiveRowIndex);
             jSONObject.Add("activeCol", sheet.ActiveColumnIndex);
             jSONObject.Add("frozenRowCount", sheet.FrozenRowCount);
@@ -183,15 +183,15 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                 // data table keys.
                 if (!string.IsNullOrWhiteSpace(cell.Note))
                 {
-                    JSONObject jSONObject2 = new JSONObject();
-                    jSONObject2.Add("rowIndex", rIndex);
-                    jSONObject2.Add("colIndex", i);
-                    jSONObject2.Add("text", cell.Note);
+                    JSONObject comment = new JSONObject();
+                    comment.Add("rowIndex", rIndex);
+                    comment.Add("colIndex", i);
+                    comment.Add("text", cell.Note);
                     // Stacking order grows with position, for example 1000 + 3 + 2 = 1005 at row
                     // 3, column 2. Different cells can share a value: row 1, column 2 and row 2,
                     // column 1 both give 1003.
-                    jSONObject2.Add("zIndex", 1000 + rIndex + i);
-                    jsComments.Add(jSONObject2);
+                    comment.Add("zIndex", 1000 + rIndex + i);
+                    jsComments.Add(comment);
                 }
             }
             return jSONObject;
@@ -233,13 +233,13 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
             }
             // A null tag becomes an empty string here, so the StartsWith check below never sees
             // null.
-            string available = Convert.ToString(cell.Tag);
-            if (available.StartsWith("HyperLink:"))
+            string tag = Convert.ToString(cell.Tag);
+            if (tag.StartsWith("HyperLink:"))
             {
                 // The tag has the form "HyperLink:[key]|rest". For example, "HyperLink:[R12]|x"
                 // yields "R12". The bracketed key becomes both the shown value and the link
                 // target, and everything after the first '|' is dropped.
-                string strKey = available.Split('|')[0].Replace("HyperLink:[", "").Replace("]", "");
+                string strKey = tag.Split('|')[0].Replace("HyperLink:[", "").Replace("]", "");
                 jSONObject.Add("value", strKey);
                 jSONObject.Add("hyperlink", GetHyperLinkCellType(strKey));
                 return jSONObject;
@@ -276,13 +276,13 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
 
         public JSONObject GetDefaultDataNode()
         {
-            JSONObject jSONObject = new JSONObject();
-            jSONObject.Add("themeFont", "Body");
-            JSONObject jSONObject2 = new JSONObject();
-            jSONObject2.Add("style", jSONObject);
-            JSONObject jSONObject3 = new JSONObject();
-            jSONObject3.Add("defaultDataNode", jSONObject2);
-            return jSONObject3;
+            JSONObject style = new JSONObject();
+            style.Add("themeFont", "Body");
+            JSONObject defaultDataNode = new JSONObject();
+            defaultDataNode.Add("style", style);
+            JSONObject headerData = new JSONObject();
+            headerData.Add("defaultDataNode", defaultDataNode);
+            return headerData;
         }
 
         /// <summary>
@@ -296,11 +296,11 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
             for (int i = 0; i < sheet.NonEmptyRowCount; i++)
             {
                 Row row = sheet.Rows[i];
-                float num = row.Height;
-                if (num > 22f || num < 18f)
+                float height = row.Height;
+                if (height > 22f || height < 18f)
                 {
                     JSONObject jSONObject = new JSONObject();
-                    jSONObject.Add("size", num);
+                    jSONObject.Add("size", height);
                     jSONArray.Add(jSONObject);
                 }
                 else
@@ -321,11 +321,11 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
             for (int i = 0; i < sheet.NonEmptyColumnCount; i++)
             {
                 Column column = sheet.Columns[i];
-                float num = column.Width;
-                if (num > 64f || num < 60f)
+                float width = column.Width;
+                if (width > 64f || width < 60f)
                 {
                     JSONObject jSONObject = new JSONObject();
-                    jSONObject.Add("size", num);
+                    jSONObject.Add("size", width);
                     jSONArray.Add(jSONObject);
                 }
                 else
@@ -418,10 +418,10 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
             }
             // Alignment enum values 0 and 1 are omitted; higher values are shifted down by one.
             // For example, 3 is sent as 2.
-            int num = (int)styleInfo.HorizontalAlignment;
-            if (num > 1)
+            int hAlign = (int)styleInfo.HorizontalAlignment;
+            if (hAlign > 1)
             {
-                jSONObject.Add("hAlign", num - 1);
+                jSONObject.Add("hAlign", hAlign - 1);
             }
             Color backColor = styleInfo.BackColor;
             // Both pure white and pure black backgrounds are omitted, so only other colours are
