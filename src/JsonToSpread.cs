@@ -251,16 +251,16 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
 
             // Adds one NamedStyle per entry in the "namedStyles" array, built the same way as an
             // inline cell style. The entry's "name" becomes the style name.
-            object objSheet = null;
-            if (jsonData.TryGetValue("namedStyles", out objSheet))
+            object objNamedStyles = null;
+            if (jsonData.TryGetValue("namedStyles", out objNamedStyles))
             {
-                JSONArray typeStyles = objSheet as JSONArray;
+                JSONArray typeStyles = objNamedStyles as JSONArray;
                 foreach (JSONObject typeStyle in typeStyles)
                 {
                     StyleInfo styleInfo = BuildStyleInfo(typeStyle);
                     string name = typeStyle.GetString("name");
-                    NamedStyle theDefault = new NamedStyle(name, "", styleInfo);
-                    spread.NamedStyles.Add(theDefault);
+                    NamedStyle namedStyle = new NamedStyle(name, "", styleInfo);
+                    spread.NamedStyles.Add(namedStyle);
                 }
             }
         }
@@ -495,19 +495,19 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                 return;
             }
 
-            // dotPostion counts the run of '0' characters right after the first '.'. It becomes
+            // decimalPlaces counts the run of '0' characters right after the first '.'. It becomes
             // the number of decimal places. For example, "#,##0.00_ " gives 2 and "0" gives 0.
-            int dotPostion = 0;
+            int decimalPlaces = 0;
             if (strFormatter.IndexOf('.') != -1)
             {
-                int tempPostion = strFormatter.IndexOf('.');
-                for (int i = tempPostion + 1; i < strFormatter.Length; i++)
+                int dotIndex = strFormatter.IndexOf('.');
+                for (int i = dotIndex + 1; i < strFormatter.Length; i++)
                 {
                     if (strFormatter.Substring(i, 1) != "0")
                     {
                         break;
                     }
-                    dotPostion = dotPostion + 1;
+                    decimalPlaces = decimalPlaces + 1;
                 }
             }
 
@@ -516,7 +516,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
             string str1 = strFormatter;
             if (strFormatter.IndexOf('.') != -1)
             {
-                var logogram = strFormatter.Substring(strFormatter.IndexOf('.'), dotPostion + 1);
+                var logogram = strFormatter.Substring(strFormatter.IndexOf('.'), decimalPlaces + 1);
                 str1 = Regex.Replace(strFormatter, Regex.Escape(logogram), "", RegexOptions.Compiled);
             }
 
@@ -525,7 +525,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                 if (str1 == Formats.NumberFormats[i])
                 {
                     NumberCellType numberCellType = new NumberCellType();
-                    numberCellType.DecimalPlaces = dotPostion;
+                    numberCellType.DecimalPlaces = decimalPlaces;
                     // The separator and negative-red flags are read from the full format, not from
                     // the stripped one.
                     if (strFormatter.IndexOf("#,") != -1)
@@ -579,7 +579,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                 if (str3 == Formats.CurrencyFormats[i])
                 {
                     CurrencyCellType currencyCellType = new CurrencyCellType();
-                    currencyCellType.DecimalPlaces = dotPostion;
+                    currencyCellType.DecimalPlaces = decimalPlaces;
                     if (!string.IsNullOrWhiteSpace(symbol))
                     {
                         currencyCellType.ShowCurrencySymbol = true;
@@ -604,14 +604,14 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
             string str2 = strFormatter;
             if (strFormatter.IndexOf('.') != -1)
             {
-                var logogram = strFormatter.Substring(strFormatter.IndexOf('.'), dotPostion + 1);
+                var logogram = strFormatter.Substring(strFormatter.IndexOf('.'), decimalPlaces + 1);
                 str2 = Regex.Replace(strFormatter, Regex.Escape(logogram), ".00", RegexOptions.Compiled);
             }
 
             if (Formats.AccountingFormats.Contains(str2))
             {
                 KDAccountCellType accoutCell = new KDAccountCellType();
-                accoutCell.DecimalPlaces = dotPostion;
+                accoutCell.DecimalPlaces = decimalPlaces;
                 if (!string.IsNullOrWhiteSpace(symbol))
                 {
                     accoutCell.ShowCurrencySymbol = true;
@@ -622,26 +622,26 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
             else if (Formats.ScientificFormats.Contains(str1))
             {
                 KDScientCountCellType scientCell = new KDScientCountCellType();
-                scientCell.DecimalPlaces = dotPostion;
+                scientCell.DecimalPlaces = decimalPlaces;
                 styleInfo.CellType = scientCell;
             }
             else if (Formats.PercentageFormats.Contains(str1))
             {
                 PercentCellType percentCell = new PercentCellType();
-                percentCell.DecimalPlaces = dotPostion;
+                percentCell.DecimalPlaces = decimalPlaces;
                 styleInfo.CellType = percentCell;
             }
             else if (Formats.CustomFormats.Contains(strFormatter))
             {
-                GeneralCellType autoColoringCell = new GeneralCellType();
-                autoColoringCell.FormatString = strFormatter;
-                styleInfo.CellType = autoColoringCell;
+                GeneralCellType generalCell = new GeneralCellType();
+                generalCell.FormatString = strFormatter;
+                styleInfo.CellType = generalCell;
             }
             else
             {
-                GeneralCellType autoColoringCell = new GeneralCellType();
-                autoColoringCell.FormatString = strFormatter;
-                styleInfo.CellType = autoColoringCell;
+                GeneralCellType generalCell = new GeneralCellType();
+                generalCell.FormatString = strFormatter;
+                styleInfo.CellType = generalCell;
             }
         }
 
@@ -650,10 +650,10 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
         /// </summary>
         private static void SetSpans(SheetView sheetView, JSONObject jsSheet)
         {
-            object objSheet = null;
-            if (jsSheet.TryGetValue("spans", out objSheet))
+            object objSpans = null;
+            if (jsSheet.TryGetValue("spans", out objSpans))
             {
-                JSONArray jsSpans = objSheet as JSONArray;
+                JSONArray jsSpans = objSpans as JSONArray;
 
                 if (jsSpans == null)
                 {
@@ -706,12 +706,12 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
         {
             // Column widths are read in order, so entry k sets column k. A null entry still moves
             // the index on, which keeps later widths on their own columns.
-            object objSheet = null;
-            if (jsSheet.TryGetValue("columns", out objSheet))
+            object objColumns = null;
+            if (jsSheet.TryGetValue("columns", out objColumns))
             {
-                JSONArray jsSpans = objSheet as JSONArray;
+                JSONArray jsColumns = objColumns as JSONArray;
 
-                if (jsSpans == null)
+                if (jsColumns == null)
                 {
                     var strColumns = Convert.ToString(jsSheet["columns"]);
                     var columns = JSONArray.Parse(strColumns);
@@ -736,7 +736,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                 else
                 {
                     int col = 0;
-                    foreach (var item in jsSpans)
+                    foreach (var item in jsColumns)
                     {
                         if (item != null)
                         {
@@ -759,10 +759,10 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
         {
             // Row heights follow the same rules as column widths: entry k sets row k, and null
             // entries still move the index on.
-            object objSheet = null;
-            if (jsSheet.TryGetValue("rows", out objSheet))
+            object objRows = null;
+            if (jsSheet.TryGetValue("rows", out objRows))
             {
-                JSONArray jsRows = objSheet as JSONArray;
+                JSONArray jsRows = objRows as JSONArray;
                 if (jsRows == null)
                 {
                     var strRows = Convert.ToString(jsSheet["rows"]);
@@ -772,10 +772,10 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                     {
                         if (item != null)
                         {
-                            dynamic column = item;
+                            dynamic jsRow = item;
                             try
                             {
-                                int size = column["size"];// 行高
+                                int size = jsRow["size"];// 行高
                                 sheetView.Rows[row].Height = size;
                             }
                             catch (Exception)
@@ -809,10 +809,10 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
         /// </summary>
         private static void SetComments(SheetView sheetView, JSONObject jsSheet)
         {
-            object objSheet = null;
-            if (jsSheet.TryGetValue("comments", out objSheet))
+            object objComments = null;
+            if (jsSheet.TryGetValue("comments", out objComments))
             {
-                JSONArray jsComments = objSheet as JSONArray;
+                JSONArray jsComments = objComments as JSONArray;
 
                 foreach (JSONObject comment in jsComments)
                 {
@@ -1028,9 +1028,9 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
         /// </summary>
         private static Color RgbToColor(string rgb)
         {
-            string[] stringNoTitles = rgb.Replace("rgb", "").Replace("(", "").Replace(")", "").Split(new char[] { ',' });//去除前缀("rgb")、括号，并以逗号隔开
-            List<int> intNoTitles = stringNoTitles.Select(s => Convert.ToInt32(s.Trim())).ToList();//每项转成整型
-            Color currentColor = Color.FromArgb(intNoTitles[0], intNoTitles[1], intNoTitles[2]);
+            string[] rgbParts = rgb.Replace("rgb", "").Replace("(", "").Replace(")", "").Split(new char[] { ',' });//去除前缀("rgb")、括号，并以逗号隔开
+            List<int> rgbValues = rgbParts.Select(s => Convert.ToInt32(s.Trim())).ToList();//每项转成整型
+            Color currentColor = Color.FromArgb(rgbValues[0], rgbValues[1], rgbValues[2]);
             return currentColor;
         }
 
