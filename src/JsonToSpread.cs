@@ -231,9 +231,8 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
 
             // Saves the spread as XML into memory and copies the whole stream into a byte array.
             MemoryStream stream = new MemoryStream();//定义一个内存流
-            StreamWriter sw = new StreamWriter(stream, Encoding.UTF8);//使用流对象作为构造参数
 
-            FarPoint.Win.Spread.Model.SpreadSerializer.SaveXml(spread, stream, false);//调用FarPoint组件的方式将Spread保存至流对象中
+            SpreadSerializer.SaveXml(spread, stream, false);//调用FarPoint组件的方式将Spread保存至流对象中
 
             stream.Position = 0;
             byte[] Blobs = new byte[stream.Length];
@@ -369,7 +368,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
 
             if (cellFont != null)
             {
-                styleInfo.Font = (Font)cellFont;
+                styleInfo.Font = cellFont;
             }
             #endregion
             #region 边框线
@@ -918,7 +917,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                                     else
                                     {
                                         //过滤\n为\r\n
-                                        strValue = System.Text.RegularExpressions.Regex.Replace(strValue, "(?<!\r)\n", "\r\n");
+                                        strValue = Regex.Replace(strValue, "(?<!\r)\n", "\r\n");
                                         sheetView.SetValue(rowIndex, colIndex, strValue);
                                     }
                                 }
@@ -1058,8 +1057,7 @@ namespace Kingdee.BOS.KDSSpreadEntity.Util
                 }
                 // Clearing the style model removes the per-cell styles from the sheet once their
                 // names have been recorded.
-                DefaultSheetStyleModel styleModel = new DefaultSheetStyleModel();
-                styleModel = (DefaultSheetStyleModel)sheet.Models.Style;
+                DefaultSheetStyleModel styleModel = (DefaultSheetStyleModel)sheet.Models.Style;
                 styleModel.Clear(0, 0, sheet.RowCount, sheet.ColumnCount);
             }
             return MergeCells(spread, dctStyleNameCells);
